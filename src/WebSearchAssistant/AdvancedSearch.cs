@@ -681,7 +681,7 @@ namespace WebSearchAssistant {
             this.lblClear.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
             this.lblClear.Location = new System.Drawing.Point(8, 424);
             this.lblClear.Name = "lblClear";
-            this.lblClear.Size = new System.Drawing.Size(336, 16);
+            this.lblClear.Size = new System.Drawing.Size(336, 20);
             this.lblClear.TabIndex = 3;
             this.lblClear.Text = "(*) These options only affect web search";
             // 

@@ -93,6 +93,11 @@ namespace WebSearchAssistant
 			//
 			InitializeComponent();
 
+            // Mono lays out the tab pages' anchored controls while it scales the form for its
+            // font and then scales them again: their layout waits until SearchForm_Load.
+            tabPageWeb.SuspendLayout();
+            tabPageDesktop.SuspendLayout();
+
             //
             //Delegates for GUI thread calls
             //
@@ -403,7 +408,7 @@ namespace WebSearchAssistant
             this.btnMoreWeb.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.btnMoreWeb.Location = new System.Drawing.Point(624, 32);
             this.btnMoreWeb.Name = "btnMoreWeb";
-            this.btnMoreWeb.Size = new System.Drawing.Size(40, 16);
+            this.btnMoreWeb.Size = new System.Drawing.Size(40, 22);
             this.btnMoreWeb.TabIndex = 12;
             this.btnMoreWeb.Text = "&More";
             this.btnMoreWeb.Click += new System.EventHandler(this.btnMoreWeb_Click);
@@ -431,7 +436,7 @@ namespace WebSearchAssistant
             this.lblWebError.ForeColor = System.Drawing.Color.Red;
             this.lblWebError.Location = new System.Drawing.Point(8, 256);
             this.lblWebError.Name = "lblWebError";
-            this.lblWebError.Size = new System.Drawing.Size(664, 16);
+            this.lblWebError.Size = new System.Drawing.Size(664, 20);
             this.lblWebError.TabIndex = 7;
             // 
             // tabPageDesktop
@@ -465,7 +470,7 @@ namespace WebSearchAssistant
             this.btnMoreDesktop.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.btnMoreDesktop.Location = new System.Drawing.Point(632, 32);
             this.btnMoreDesktop.Name = "btnMoreDesktop";
-            this.btnMoreDesktop.Size = new System.Drawing.Size(40, 16);
+            this.btnMoreDesktop.Size = new System.Drawing.Size(40, 22);
             this.btnMoreDesktop.TabIndex = 11;
             this.btnMoreDesktop.Text = "&More";
             this.btnMoreDesktop.Click += new System.EventHandler(this.btnMoreDesktop_Click);
@@ -520,7 +525,7 @@ namespace WebSearchAssistant
             this.lblDesktopError.ForeColor = System.Drawing.Color.Red;
             this.lblDesktopError.Location = new System.Drawing.Point(104, 247);
             this.lblDesktopError.Name = "lblDesktopError";
-            this.lblDesktopError.Size = new System.Drawing.Size(568, 16);
+            this.lblDesktopError.Size = new System.Drawing.Size(568, 20);
             this.lblDesktopError.TabIndex = 1;
             // 
             // grdDesktopResults
@@ -723,6 +728,12 @@ namespace WebSearchAssistant
         }
         public void searchObj_Progress(object sender, SearcherEventArgs e)
         {
+                // The searcher reports from its callbacks' threads: the window is updated on its own.
+                if(InvokeRequired)
+                {
+                    Invoke(new SearcherEventHandler(searchObj_Progress),new object[]{sender,e});
+                    return;
+                }
                 prgSearch.Value = e.Progress;
                 BeginInvoke(AddWebRowMethod);
                 Refresh();
@@ -736,6 +747,8 @@ namespace WebSearchAssistant
 
         private void SearchForm_Load(object sender, System.EventArgs e)
         { 
+            tabPageWeb.ResumeLayout();
+            tabPageDesktop.ResumeLayout();
             Init(); 
             treeType.ExpandAll();
         }
@@ -912,6 +925,11 @@ namespace WebSearchAssistant
 
         private void searchObj_DesktopProgress(object sender, WebSearchAssistant.SearcherEventArgs e)
         {
+            if(InvokeRequired)
+            {
+                Invoke(new SearcherEventHandler(searchObj_DesktopProgress),new object[]{sender,e});
+                return;
+            }
             prgDesktopSearch.Value = e.Progress;
             BeginInvoke(AddDesktopRowMethod);
             Refresh();
@@ -920,6 +938,11 @@ namespace WebSearchAssistant
 
         private void searchObj_Error(object sender, SearcherMessageArgs e)
         {
+            if(InvokeRequired)
+            {
+                Invoke(new SearcherMessageHandler(searchObj_Error),new object[]{sender,e});
+                return;
+            }
             if(e.Type==SearchType.Web)
                 lblWebError.Text=e.Error;
             else
@@ -929,6 +952,8 @@ namespace WebSearchAssistant
         {
             grdDesktopResults.DataSource =Results;
             grdDesktopResults.DataMember = "DektopSearchResults";
+            // Mono's read-only DataGrid throws on entering an empty list that allows new rows.
+            ((DataView)((CurrencyManager)BindingContext[Results,"DektopSearchResults"]).List).AllowNew=false;
             DataGridTableStyle ts1 = new DataGridTableStyle();
             ts1.MappingName = "DektopSearchResults";
             
@@ -984,6 +1009,7 @@ namespace WebSearchAssistant
         {
             grdResults.DataSource =Results;
             grdResults.DataMember = "SearchResults";
+            ((DataView)((CurrencyManager)BindingContext[Results,"SearchResults"]).List).AllowNew=false;
             DataGridTableStyle ts1 = new DataGridTableStyle();
             ts1.MappingName = "SearchResults";
             
@@ -1027,15 +1053,14 @@ namespace WebSearchAssistant
             if(treeType.SelectedNode==treeType.Nodes[0])
             {
                 lblFilterCount.Text="";
-                grdDesktopResults.DataSource=Results;
-                grdDesktopResults.DataMember="DektopSearchResults";
+                grdDesktopResults.SetDataBinding(Results,"DektopSearchResults");
                 return;
             }
 
             string expr="Type='"+treeType.SelectedNode.Text+"'";
             DataView myDataView = new DataView(Results.Tables[1],expr,"",DataViewRowState.CurrentRows);
-            grdDesktopResults.DataSource=myDataView;
-            grdDesktopResults.DataMember="";
+            myDataView.AllowNew=false;
+            grdDesktopResults.SetDataBinding(myDataView,"");
 
             if(treeType.SelectedNode.Text=="Web")
                 lblFilterCount.Text=WebRowNum.ToString()+" Web Results Displayed";
@@ -1137,6 +1162,7 @@ namespace WebSearchAssistant
 
             if(RowCount>0)
                 lblDesktopCount.Text= RowCount.ToString()+" results returned";
+           ((CurrencyManager)BindingContext[Results,"DektopSearchResults"]).Refresh();
            grdDesktopResults.Invalidate();
         }
 
@@ -1161,6 +1187,8 @@ namespace WebSearchAssistant
             if(RowCount>0)
                 lblWebCount.Text= RowCount.ToString()+" results returned";
             tabPageWeb.Text="Web ("+prgSearch.Value.ToString()+"%)";
+            // Mono's DataGrid shows the first row added to an empty list only once its rows are rebuilt.
+            ((CurrencyManager)BindingContext[Results,"SearchResults"]).Refresh();
             grdResults.Invalidate();
         }
 
@@ -1191,9 +1219,9 @@ namespace WebSearchAssistant
             {
                 key = Registry.ClassesRoot.OpenSubKey("HTTP\\shell\\open\\command", false);
                 //trim off quotes
-                browser = key.GetValue(null).ToString().ToLower().Replace("\"", "");
-				if(!browser.EndsWith("exe"))
-					browser = browser.Substring(0, browser.LastIndexOf(".exe")+4);
+                browser = key.GetValue(null).ToString().Replace("\"", "");
+				if(!browser.ToLower().EndsWith("exe"))
+					browser = browser.Substring(0, browser.ToLower().LastIndexOf(".exe")+4);
             }
             finally
             {

@@ -643,6 +643,9 @@ namespace WebSearchAssistant
 					if(cli == 0)
 						cli= 1;
 					int prg = (DesktopResults.Count*100)/cli ;
+					// The engine answers ten at a time, which can pass the results count.
+					if(prg > 100)
+						prg = 100;
 					if(DesktopResults.Count == 0 && m_iDesktopExpectedCount==0)
 						prg =100;
 					SearcherEventArgs args = new SearcherEventArgs(prg,m_iDesktopInc,m_iDesktopExpectedCount);

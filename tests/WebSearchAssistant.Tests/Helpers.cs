@@ -1,0 +1,219 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace WebSearchAssistant.Tests
+{
+	/// <summary>
+	/// Runs the program's windows on a thread of their own. A timer there hands every visible
+	/// form to the test's handler, tick after tick, until the action returns; the handler runs
+	/// from the form's message queue, so that it may open a modal dialog of its own.
+	/// </summary>
+	public static class Gui
+	{
+		public static void Run(ThreadStart action, Action<Form> onTick)
+		{
+			Exception error = null;
+			Thread thread = new Thread(delegate()
+			{
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 250;
+				timer.Tick += delegate
+				{
+					foreach (Form form in Open())
+						form.BeginInvoke(new MethodInvoker(delegate
+						{
+							if (error != null || !form.Visible || form.IsDisposed)
+								return;
+							try
+							{
+								onTick(form);
+							}
+							catch (Exception e)
+							{
+								error = e;
+								foreach (Form f in Open())
+									f.Close();
+							}
+						}));
+				};
+				timer.Start();
+				try
+				{
+					action();
+				}
+				catch (Exception e)
+				{
+					error = error ?? e.InnerException ?? e;
+				}
+				timer.Stop();
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(60000), "the windows did not close");
+			if (error != null)
+				throw new Exception("on the window thread: " + error.Message, error);
+		}
+
+		static Form[] Open()
+		{
+			Form[] forms = new Form[Application.OpenForms.Count];
+			((ICollection)Application.OpenForms).CopyTo(forms, 0);
+			return forms;
+		}
+
+		public static Control Find(Form form, string name)
+		{
+			return form.Controls.Find(name, true)[0];
+		}
+
+		public static void Click(Form form, string name)
+		{
+			((Button)Find(form, name)).PerformClick();
+		}
+
+		/// <summary>
+		/// Clicks the menu item found by its texts, as in Click(form, "&amp;File", "&amp;Exit").
+		/// </summary>
+		public static void Menu(Form form, string top, string item)
+		{
+			foreach (MenuItem m in form.Menu.MenuItems)
+				foreach (MenuItem i in m.MenuItems)
+					if (m.Text == top && i.Text == item)
+						i.PerformClick();
+		}
+
+		/// <summary>
+		/// The text of one of Mono's message boxes.
+		/// </summary>
+		public static string MessageText(Form box)
+		{
+			FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+			return text == null ? null : (string)text.GetValue(box);
+		}
+
+		public static void StartProgram(params string[] args)
+		{
+			typeof(SearchForm).Assembly.EntryPoint.Invoke(null, new object[] { args });
+		}
+	}
+
+	/// <summary>
+	/// A stand-in of stubs/ run as its own process, ready once it has printed its first line.
+	/// </summary>
+	public class StandIn : IDisposable
+	{
+		Process process = new Process();
+
+		public StandIn(string exe, string args)
+		{
+			process.StartInfo.FileName = "mono";
+			process.StartInfo.Arguments = "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + "\" " + args;
+			process.StartInfo.UseShellExecute = false;
+			process.StartInfo.RedirectStandardOutput = true;
+			process.Start();
+			Assert.NotNull(process.StandardOutput.ReadLine());
+		}
+
+		public static StandIn SearchService()
+		{
+			return new StandIn("SearchService.exe", "18090");
+		}
+
+		public void Dispose()
+		{
+			process.Kill();
+			process.WaitForExit();
+		}
+	}
+
+	/// <summary>
+	/// Saves the registry keys that the tests change and puts them back afterwards.
+	/// </summary>
+	public class SavedRegistry : IDisposable
+	{
+		public const string Settings = @"Software\SelvoZo\WebSearchAssistant";
+		public const string Desktop = @"Software\Google\Google Desktop\API";
+		static readonly object[] Keys = {
+			Registry.CurrentUser, Settings, Registry.CurrentUser, Desktop, Registry.ClassesRoot, ".wsa",
+			Registry.ClassesRoot, "WebSearchAssistant.WSA", Registry.ClassesRoot, @"HTTP\shell\open\command" };
+		Hashtable saved = new Hashtable();
+
+		public SavedRegistry()
+		{
+			for (int i = 0; i < Keys.Length; i += 2)
+				saved[i] = Save((RegistryKey)Keys[i], (string)Keys[i + 1]);
+		}
+
+		static Hashtable Save(RegistryKey root, string path)
+		{
+			RegistryKey key = root.OpenSubKey(path);
+			if (key == null)
+				return null;
+			Hashtable values = new Hashtable();
+			foreach (string name in key.GetValueNames())
+				values[name] = key.GetValue(name);
+			foreach (string sub in key.GetSubKeyNames())
+				values["\\" + sub] = Save(key, sub);
+			key.Close();
+			return values;
+		}
+
+		static void Restore(RegistryKey root, string path, Hashtable values)
+		{
+			RegistryKey key = root.CreateSubKey(path);
+			foreach (DictionaryEntry e in values)
+			{
+				string name = (string)e.Key;
+				if (name.StartsWith("\\"))
+					Restore(key, name.Substring(1), (Hashtable)e.Value);
+				else
+					key.SetValue(name, e.Value);
+			}
+			key.Close();
+		}
+
+		/// <summary>
+		/// Writes the settings as the Configuration dialog saves them, and loads them as the
+		/// program does at its start.
+		/// </summary>
+		public static ApplicationConfig Configure(string key, int count)
+		{
+			new TestConfig(key, count).SaveToReg();
+			ApplicationConfig cfg = new ApplicationConfig();
+			cfg.Load();
+			Searcher.ConfigObj = cfg;
+			return cfg;
+		}
+
+		public void Dispose()
+		{
+			for (int i = 0; i < Keys.Length; i += 2)
+			{
+				((RegistryKey)Keys[i]).DeleteSubKeyTree((string)Keys[i + 1], false);
+				if (saved[i] != null)
+					Restore((RegistryKey)Keys[i], (string)Keys[i + 1], (Hashtable)saved[i]);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Settings as the Configuration dialog leaves them before SaveToReg.
+	/// </summary>
+	public class TestConfig : ApplicationConfig
+	{
+		public TestConfig(string key, int count)
+		{
+			m_sGoogleKey = key;
+			m_iMaxResultsCount = count;
+		}
+	}
+}
