@@ -12,8 +12,18 @@ namespace Google {
     [WebServiceBindingAttribute(Name="GoogleSearchBinding", Namespace="urn:GoogleSearch")]
     public class GoogleSearchService : SoapHttpClientProtocol {
 
+        private static string urlSetting;
+
+        /// <summary>
+        /// The setting is read before the first client is made: under Mono, making one hands the
+        /// configuration to System.Web's, which in an application domain of a host's (a test
+        /// runner's) no longer holds the program's appSettings.
+        /// </summary>
+        static GoogleSearchService() {
+            urlSetting = ConfigurationManager.AppSettings["WebSearchAssistant.Google.GoogleSearchService"];
+        }
+
         public GoogleSearchService() {
-            string urlSetting = ConfigurationManager.AppSettings["WebSearchAssistant.Google.GoogleSearchService"];
             if (urlSetting != null) {
                 this.Url = urlSetting;
             }

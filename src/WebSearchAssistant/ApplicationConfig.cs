@@ -118,8 +118,8 @@ namespace WebSearchAssistant
                 if(frm.ShowDialog()==DialogResult.Cancel)
                     return(false);
 
-                m_sGoogleKey=frm.txtKey.Text;
                 m_iMaxResultsCount=Convert.ToInt32(frm.txtMaxResults.Text);
+                m_sGoogleKey=frm.txtKey.Text;
                 
                 m_bEnableWeb=true;
                 

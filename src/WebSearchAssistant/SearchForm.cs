@@ -842,8 +842,10 @@ namespace WebSearchAssistant
         private void menuItemAdvancedSearch_Click(object sender, System.EventArgs e)
         {
             AdvancedSearch mySearch =new AdvancedSearch();
-            Config.Query=txtSearch.Text;
-            mySearch.Config=Config;
+            // The dialog edits a copy, so that Cancel leaves the languages and restricts alone.
+            mySearch.Config.Query=txtSearch.Text;
+            mySearch.Config.Language=Config.Language;
+            mySearch.Config.Restrict=Config.Restrict;
             if(mySearch.ShowDialog()==DialogResult.OK)
             {
                 Config=mySearch.Config;
@@ -1162,7 +1164,8 @@ namespace WebSearchAssistant
 
             if(RowCount>0)
                 lblDesktopCount.Text= RowCount.ToString()+" results returned";
-           ((CurrencyManager)BindingContext[Results,"DektopSearchResults"]).Refresh();
+           if(grdDesktopResults.IsHandleCreated)
+               ((CurrencyManager)BindingContext[Results,"DektopSearchResults"]).Refresh();
            grdDesktopResults.Invalidate();
         }
 
@@ -1188,7 +1191,8 @@ namespace WebSearchAssistant
                 lblWebCount.Text= RowCount.ToString()+" results returned";
             tabPageWeb.Text="Web ("+prgSearch.Value.ToString()+"%)";
             // Mono's DataGrid shows the first row added to an empty list only once its rows are rebuilt.
-            ((CurrencyManager)BindingContext[Results,"SearchResults"]).Refresh();
+            if(grdResults.IsHandleCreated)
+                ((CurrencyManager)BindingContext[Results,"SearchResults"]).Refresh();
             grdResults.Invalidate();
         }
 

@@ -13,15 +13,16 @@ using Xunit;
 namespace WebSearchAssistant.Tests
 {
 	/// <summary>
-	/// Runs the program's windows on a thread of their own. A timer there hands every visible
-	/// form to the test's handler, tick after tick, until the action returns; the handler runs
-	/// from the form's message queue, so that it may open a modal dialog of its own.
+	/// Runs the program's windows on a thread of their own. A timer there hands each form that
+	/// opens to the test's handler, once, through the form's message queue, so that a handler
+	/// may itself open a modal dialog and go on when it closes.
 	/// </summary>
 	public static class Gui
 	{
-		public static void Run(ThreadStart action, Action<Form> onTick)
+		public static void Run(ThreadStart action, Action<Form> onForm)
 		{
 			Exception error = null;
+			ArrayList seen = new ArrayList();
 			Thread thread = new Thread(delegate()
 			{
 				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
@@ -29,21 +30,24 @@ namespace WebSearchAssistant.Tests
 				timer.Tick += delegate
 				{
 					foreach (Form form in Open())
+					{
+						if (!form.Visible || seen.Contains(form))
+							continue;
+						seen.Add(form);
 						form.BeginInvoke(new MethodInvoker(delegate
 						{
-							if (error != null || !form.Visible || form.IsDisposed)
-								return;
 							try
 							{
-								onTick(form);
+								onForm(form);
 							}
 							catch (Exception e)
 							{
-								error = e;
+								error = error ?? e;
 								foreach (Form f in Open())
 									f.Close();
 							}
 						}));
+					}
 				};
 				timer.Start();
 				try
@@ -58,9 +62,23 @@ namespace WebSearchAssistant.Tests
 			});
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.Start();
-			Assert.True(thread.Join(60000), "the windows did not close");
+			Assert.True(thread.Join(90000), "the windows did not close");
 			if (error != null)
 				throw new Exception("on the window thread: " + error.Message, error);
+		}
+
+		/// <summary>
+		/// Lets the window thread work until the condition holds.
+		/// </summary>
+		public static void WaitFor(Func<bool> done)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!done())
+			{
+				Assert.True(DateTime.Now < end, "timed out");
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
 		}
 
 		static Form[] Open()
@@ -130,7 +148,8 @@ namespace WebSearchAssistant.Tests
 
 		public void Dispose()
 		{
-			process.Kill();
+			if (!process.HasExited)
+				process.Kill();
 			process.WaitForExit();
 		}
 	}

@@ -1,0 +1,126 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using Xunit;
+
+namespace WebSearchAssistant.Tests
+{
+	/// <summary>
+	/// Web search, spelling suggestion, More, Save and Open, through Searcher as SearchForm joins
+	/// it, against the search service stand-in.
+	/// </summary>
+	public class WebSearchTests : IDisposable
+	{
+		SavedRegistry registry = new SavedRegistry();
+		StandIn service = StandIn.SearchService();
+		ArrayList errors = ArrayList.Synchronized(new ArrayList());
+		string corrected;
+		int progress;
+
+		public void Dispose()
+		{
+			service.Dispose();
+			registry.Dispose();
+		}
+
+		Searcher NewSearcher(string key, int count)
+		{
+			SavedRegistry.Configure(key, count);
+			Searcher searcher = new Searcher();
+			searcher.Progress += delegate(object sender, SearcherEventArgs e) { progress = e.Progress; };
+			searcher.Error += delegate(object sender, SearcherMessageArgs e) { errors.Add(e.Error); };
+			searcher.CorrectedQuery += delegate(object sender, SearcherMessageArgs e) { corrected = e.Error; };
+			return searcher;
+		}
+
+		public static SearchConfig Query(string text)
+		{
+			SearchConfig config = new SearchConfig();
+			config.Query = text;
+			config.RefreshQuery();
+			return config;
+		}
+
+		static void Search(Searcher searcher, SearchConfig config, int startAt)
+		{
+			Assert.True(searcher.DoSearch(config, startAt));
+			Gui.WaitFor(delegate { return searcher.Finished; });
+		}
+
+		[Fact]
+		public void SearchReturnsTheMatchingPagesUpToTheResultsCount()
+		{
+			Searcher searcher = NewSearcher("key", 5);
+			Search(searcher, Query("open source"), 0);
+			Assert.Empty(errors);
+			Assert.Equal(5, searcher.ResultsCount);
+			SearchResult first = searcher.GetResult(0);
+			Assert.Equal("The Linux Kernel Archives", first.Title);
+			Assert.Equal("http://www.kernel.example.org/", first.URL);
+			Assert.Equal("Home of the open source Linux kernel: releases, patches & mailing lists.", first.Snippet);
+			Assert.Equal(100, progress);
+		}
+
+		[Fact]
+		public void MoreFetchesTheResultsAfterThoseAlreadyHeld()
+		{
+			Searcher searcher = NewSearcher("key", 5);
+			SearchConfig config = Query("open source");
+			Search(searcher, config, 0);
+			Search(searcher, config, searcher.SearchResults.Count);
+			Assert.Equal(10, searcher.ResultsCount);
+			Assert.Equal("http://www.kernel.example.org/", searcher.GetResult(0).URL);
+			Assert.Equal("http://www.data.example.gov/", searcher.GetResult(5).URL);
+			Assert.Equal("http://www.python.example.org/", searcher.GetResult(9).URL);
+		}
+
+		[Fact]
+		public void MisspeltQueryArrivesCorrectedThroughCorrectedQuery()
+		{
+			Searcher searcher = NewSearcher("key", 5);
+			Search(searcher, Query("opem sourse"), 0);
+			Gui.WaitFor(delegate { return corrected != null; });
+			Assert.Equal("open source", corrected);
+			Assert.Equal("open source", searcher.CorrectQueryString);
+		}
+
+		[Fact]
+		public void SavedSearchOpensWithItsQueryAndResults()
+		{
+			Searcher searcher = NewSearcher("key", 3);
+			SearchConfig config = Query("open source");
+			config.Language = "lang_en";
+			config.RefreshQuery();
+			Search(searcher, config, 0);
+
+			MemoryStream file = new MemoryStream();
+			new BinaryFormatter().Serialize(file, searcher);
+			file.Position = 0;
+			Searcher opened = (Searcher)new BinaryFormatter().Deserialize(file);
+			Assert.Equal("open source", opened.QueryString);
+			Assert.Equal("lang_en", opened.Language);
+			Assert.Equal(3, opened.ResultsCount);
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.Equal(searcher.GetResult(i).Title, opened.GetResult(i).Title);
+				Assert.Equal(searcher.GetResult(i).URL, opened.GetResult(i).URL);
+				Assert.Equal(searcher.GetResult(i).Snippet, opened.GetResult(i).Snippet);
+				Assert.Equal(SearchResultType.Web, opened.GetResult(i).Type);
+			}
+		}
+
+		[Fact]
+		public void AFaultNoResultsAndANetworkErrorEndInTheErrorEvent()
+		{
+			Search(NewSearcher("", 5), Query("open source"), 0);
+			Search(NewSearcher("key", 5), Query("nothing matches"), 0);
+			service.Dispose();
+			Search(NewSearcher("key", 5), Query("open source"), 0);
+			Assert.Equal(3, errors.Count);
+			Assert.Equal("Invalid authorization key", errors[0]);
+			Assert.Equal("No Results available", errors[1]);
+			Assert.StartsWith("Network Error:", (string)errors[2]);
+		}
+	}
+}
