@@ -99,7 +99,7 @@ namespace WebSearchAssistant.Tests
 		}
 
 		/// <summary>
-		/// Clicks the menu item found by its texts, as in Click(form, "&amp;File", "&amp;Exit").
+		/// Clicks the menu item found by its texts, as in Menu(form, "&amp;File", "&amp;Exit").
 		/// </summary>
 		public static void Menu(Form form, string top, string item)
 		{
@@ -161,15 +161,16 @@ namespace WebSearchAssistant.Tests
 	{
 		public const string Settings = @"Software\SelvoZo\WebSearchAssistant";
 		public const string Desktop = @"Software\Google\Google Desktop\API";
-		static readonly object[] Keys = {
-			Registry.CurrentUser, Settings, Registry.CurrentUser, Desktop, Registry.ClassesRoot, ".wsa",
-			Registry.ClassesRoot, "WebSearchAssistant.WSA", Registry.ClassesRoot, @"HTTP\shell\open\command" };
-		Hashtable saved = new Hashtable();
+		static readonly RegistryKey[] Roots = {
+			Registry.CurrentUser, Registry.CurrentUser, Registry.ClassesRoot, Registry.ClassesRoot, Registry.ClassesRoot };
+		static readonly string[] Paths = {
+			Settings, Desktop, ".wsa", "WebSearchAssistant.WSA", @"HTTP\shell\open\command" };
+		Hashtable[] saved = new Hashtable[Paths.Length];
 
 		public SavedRegistry()
 		{
-			for (int i = 0; i < Keys.Length; i += 2)
-				saved[i] = Save((RegistryKey)Keys[i], (string)Keys[i + 1]);
+			for (int i = 0; i < Paths.Length; i++)
+				saved[i] = Save(Roots[i], Paths[i]);
 		}
 
 		static Hashtable Save(RegistryKey root, string path)
@@ -215,11 +216,11 @@ namespace WebSearchAssistant.Tests
 
 		public void Dispose()
 		{
-			for (int i = 0; i < Keys.Length; i += 2)
+			for (int i = 0; i < Paths.Length; i++)
 			{
-				((RegistryKey)Keys[i]).DeleteSubKeyTree((string)Keys[i + 1], false);
+				Roots[i].DeleteSubKeyTree(Paths[i], false);
 				if (saved[i] != null)
-					Restore((RegistryKey)Keys[i], (string)Keys[i + 1], (Hashtable)saved[i]);
+					Restore(Roots[i], Paths[i], saved[i]);
 			}
 		}
 	}
