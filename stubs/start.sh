@@ -4,23 +4,26 @@
 # and points the program's URL setting at it, starts the desktop search stand-in on
 # 127.0.0.1:18081 over WSA_DESKTOP_FOLDER (default stubs/DesktopSearch/files), registers the
 # browser stand-in, then runs the program under Mono, under Xvfb where there is no display.
-# Arguments are handed to the program (a .wsa file to open).
+# A .wsa file given as the argument is handed to the program to open.
 set -e
+files=()
+for f in "$@"; do files+=("$(realpath "$f")"); done
+folder=$(realpath "${WSA_DESKTOP_FOLDER:-$(dirname "$0")/DesktopSearch/files}")
 cd "$(dirname "$0")/.."
 dotnet build WebSearchAssistant.slnx -v q -nologo
-out=src/WebSearchAssistant/bin/Debug/net48
-stubs=Debug/net48
-mono stubs/SearchService/bin/$stubs/SearchService.exe 18080 &
+bin=bin/Debug/net48
+out=src/WebSearchAssistant/$bin
+mono stubs/SearchService/$bin/SearchService.exe 18080 &
 search=$!
-mono stubs/DesktopSearch/bin/$stubs/DesktopSearch.exe 18081 "${WSA_DESKTOP_FOLDER:-stubs/DesktopSearch/files}" &
+mono stubs/DesktopSearch/$bin/DesktopSearch.exe 18081 "$folder" &
 desktop=$!
 trap 'kill $search $desktop' EXIT
-mono stubs/Browser/bin/$stubs/browser.exe --register
+mono stubs/Browser/$bin/browser.exe --register
 sed -i '/<appSettings>/,/<\/appSettings>/d' $out/WebSearchAssistant.exe.config
 sed -i 's#<configuration>#&\n  <appSettings>\n    <add key="WebSearchAssistant.Google.GoogleSearchService" value="http://127.0.0.1:18080/" />\n  </appSettings>#' $out/WebSearchAssistant.exe.config
 sleep 2
 if [ -z "$DISPLAY" ]; then
-  xvfb-run -a -s "-screen 0 1280x900x24" mono $out/WebSearchAssistant.exe "$@"
+  xvfb-run -a -s "-screen 0 1280x900x24" mono $out/WebSearchAssistant.exe "${files[@]}"
 else
-  mono $out/WebSearchAssistant.exe "$@"
+  mono $out/WebSearchAssistant.exe "${files[@]}"
 fi
