@@ -23,10 +23,7 @@ namespace Stubs
 		/// <summary>
 		/// Title and text without markup or entities, lowercased, for matching.
 		/// </summary>
-		public string Plain
-		{
-			get { return Regex.Replace(Title + " " + Text, "<[^>]*>|&[a-z]+;", " ").ToLower(); }
-		}
+		public string Plain;
 
 		/// <summary>
 		/// True when the page holds the language or restrict id.
@@ -56,6 +53,7 @@ namespace Stubs
 					continue;
 				Page p = new Page();
 				p.URL = f[0]; p.Title = f[1]; p.Language = f[2]; p.Restricts = f[3].Split(' '); p.Text = f[4];
+				p.Plain = Regex.Replace(p.Title + " " + p.Text, "<[^>]*>|&[a-z]+;", " ").ToLower();
 				pages.Add(p);
 				foreach (Match w in Regex.Matches(p.Plain, "\\w+"))
 					words[w.Value] = w.Value;
