@@ -215,7 +215,8 @@ namespace WebSearchAssistant {
             // 
             this.btnFileTypeAdd.Location = new System.Drawing.Point(64, 64);
             this.btnFileTypeAdd.Name = "btnFileTypeAdd";
-            this.btnFileTypeAdd.Size = new System.Drawing.Size(16, 20);
+            // Mono draws no text on a button lower than 22; btnFileTypeRemove, btnTermAdd and btnTermRemove are as high.
+            this.btnFileTypeAdd.Size = new System.Drawing.Size(16, 22);
             this.btnFileTypeAdd.TabIndex = 1;
             this.btnFileTypeAdd.Text = "+";
             this.btnFileTypeAdd.Click += new System.EventHandler(this.btnFileTypeAdd_Click);
@@ -224,7 +225,7 @@ namespace WebSearchAssistant {
             // 
             this.btnFileTypeRemove.Location = new System.Drawing.Point(80, 64);
             this.btnFileTypeRemove.Name = "btnFileTypeRemove";
-            this.btnFileTypeRemove.Size = new System.Drawing.Size(16, 20);
+            this.btnFileTypeRemove.Size = new System.Drawing.Size(16, 22);
             this.btnFileTypeRemove.TabIndex = 4;
             this.btnFileTypeRemove.Text = "-";
             this.btnFileTypeRemove.Click += new System.EventHandler(this.btnFileTypeRemove_Click);
@@ -390,7 +391,7 @@ namespace WebSearchAssistant {
             // 
             this.btnTermRemove.Location = new System.Drawing.Point(168, 24);
             this.btnTermRemove.Name = "btnTermRemove";
-            this.btnTermRemove.Size = new System.Drawing.Size(16, 20);
+            this.btnTermRemove.Size = new System.Drawing.Size(16, 22);
             this.btnTermRemove.TabIndex = 4;
             this.btnTermRemove.Text = "-";
             this.btnTermRemove.Click += new System.EventHandler(this.btnTermRemove_Click);
@@ -399,7 +400,7 @@ namespace WebSearchAssistant {
             // 
             this.btnTermAdd.Location = new System.Drawing.Point(152, 24);
             this.btnTermAdd.Name = "btnTermAdd";
-            this.btnTermAdd.Size = new System.Drawing.Size(16, 20);
+            this.btnTermAdd.Size = new System.Drawing.Size(16, 22);
             this.btnTermAdd.TabIndex = 1;
             this.btnTermAdd.Text = "+";
             this.btnTermAdd.Click += new System.EventHandler(this.btnTermAdd_Click);

@@ -895,14 +895,16 @@ namespace WebSearchAssistant
 
         private void SearchForm_Resize(object sender, System.EventArgs e)
         {
+            // Mono's grid needs 21 beside the columns for its border and scroll bar: with less, a click
+            // in the last column scrolls the grid sideways, or throws.
             grdResults.TableStyles[0].GridColumnStyles[1].Width=grdResults.Width - 
                 grdResults.TableStyles[0].GridColumnStyles[0].Width - 
-                grdResults.TableStyles[0].RowHeaderWidth - 20;
+                grdResults.TableStyles[0].RowHeaderWidth - 21;
 
             grdDesktopResults.TableStyles[0].GridColumnStyles[2].Width=grdDesktopResults.Width -
                 grdDesktopResults.TableStyles[0].GridColumnStyles[0].Width - 
                 grdDesktopResults.TableStyles[0].GridColumnStyles[1].Width -
-                grdDesktopResults.TableStyles[0].RowHeaderWidth - 20;
+                grdDesktopResults.TableStyles[0].RowHeaderWidth - 21;
         }
 
 		private void URL_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
@@ -1121,6 +1123,13 @@ namespace WebSearchAssistant
         public void AddDesktopRows()
         {
             int RowCount=Results.Tables[1].Rows.Count;
+            // Mono's DataGrid throws on the first row added to the list it shows, then takes no click
+            // on another row, and keeps its scroll position when the rows are cleared: rows added to
+            // an empty list go in while it is unbound.
+            object source=grdDesktopResults.DataSource;
+            string member=grdDesktopResults.DataMember;
+            if(RowCount==0)
+                grdDesktopResults.SetDataBinding(null,"");
             string[] s1=new string[ColumnsNum+1];
             for(int i=RowCount;i<searchObj.DesktopSearchResults.Count;i++)
             {
@@ -1158,20 +1167,23 @@ namespace WebSearchAssistant
                 Results.Tables[1].Rows.Add(s1);
                 
             }
+            if(RowCount==0)
+                grdDesktopResults.SetDataBinding(source,member);
             SearchForm_Resize(null,null);
 			RowCount=Results.Tables[1].Rows.Count;
             tabPageDesktop.Text="Desktop ("+prgDesktopSearch.Value.ToString()+"%)";
 
             if(RowCount>0)
                 lblDesktopCount.Text= RowCount.ToString()+" results returned";
-           if(grdDesktopResults.IsHandleCreated)
-               ((CurrencyManager)BindingContext[Results,"DektopSearchResults"]).Refresh();
            grdDesktopResults.Invalidate();
         }
 
         public void AddWebRows()
         {
             int RowCount=Results.Tables[0].Rows.Count;
+            // As in AddDesktopRows.
+            if(RowCount==0)
+                grdResults.SetDataBinding(null,"");
             string[] s1=new string[ColumnsNum];
             for(int i=RowCount;i<searchObj.SearchResults.Count;i++)
             {
@@ -1185,14 +1197,13 @@ namespace WebSearchAssistant
                 Results.Tables[0].Rows.Add(s1);
                 
             }
+            if(RowCount==0)
+                grdResults.SetDataBinding(Results,"SearchResults");
             SearchForm_Resize(null,null);
             RowCount=Results.Tables[0].Rows.Count;
             if(RowCount>0)
                 lblWebCount.Text= RowCount.ToString()+" results returned";
             tabPageWeb.Text="Web ("+prgSearch.Value.ToString()+"%)";
-            // Mono's DataGrid shows the first row added to an empty list only once its rows are rebuilt.
-            if(grdResults.IsHandleCreated)
-                ((CurrencyManager)BindingContext[Results,"SearchResults"]).Refresh();
             grdResults.Invalidate();
         }
 
@@ -1212,6 +1223,9 @@ namespace WebSearchAssistant
             {
                 ((DataGridTextBoxColumn)grdResults.TableStyles[0].GridColumnStyles[1]).TextBox.Visible=false;
                 ((DataGridTextBoxColumn)grdDesktopResults.TableStyles[0].GridColumnStyles[1]).TextBox.Visible=false;
+                // Mono's grid leaves the link it last showed over the cleared rows.
+                ((LinkLabelColumnStyle)grdResults.TableStyles[0].GridColumnStyles[0]).LinkLabel.Visible=false;
+                ((LinkLabelColumnStyle)grdDesktopResults.TableStyles[0].GridColumnStyles[0]).LinkLabel.Visible=false;
             }
         }
 

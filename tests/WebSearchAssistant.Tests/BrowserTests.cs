@@ -38,7 +38,7 @@ namespace WebSearchAssistant.Tests
 			return File.ReadAllLines(log);
 		}
 
-		static void Raise(Control control, string method, EventArgs e)
+		public static void Raise(Control control, string method, EventArgs e)
 		{
 			control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
 		}

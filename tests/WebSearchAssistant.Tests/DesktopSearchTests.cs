@@ -1,13 +1,16 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
+using System.Windows.Forms;
+using GUIUtils;
 using Xunit;
 
 namespace WebSearchAssistant.Tests
 {
 	/// <summary>
-	/// Desktop search through Searcher, with ApplicationConfig.Load finding the desktop search
-	/// stand-in in the registry, on a folder that the test makes.
+	/// Desktop search through Searcher and in the program's window, with ApplicationConfig.Load
+	/// finding the desktop search stand-in in the registry, on a folder that the test makes.
 	/// </summary>
 	public class DesktopSearchTests : IDisposable
 	{
@@ -78,6 +81,41 @@ namespace WebSearchAssistant.Tests
 			Assert.Equal(SearchResultType.WebCache, page.Type);
 			Assert.Equal(Path.Combine(folder, "d-page.html"), page.URL);
 			Assert.Equal("f8.txt", ((SearchResult)searcher.DesktopSearchResults[11]).Title);
+		}
+
+		[Fact]
+		public void TheFilteredGridTakesAClickOnAnyRowAfterAScroll()
+		{
+			int rows = -1, shownRow = -1, firstColumn = -1;
+			object expected = null;
+			string clicked = null;
+			Gui.Run(delegate { Application.Run(new SearchForm(SavedRegistry.Configure("key", 10), new string[0])); }, delegate(Form form)
+			{
+				form.WindowState = FormWindowState.Normal;
+				((TabControl)Gui.Find(form, "tabControlTypes")).SelectedIndex = 1;
+				TreeView tree = (TreeView)Gui.Find(form, "treeType");
+				tree.SelectedNode = tree.Nodes[0].Nodes[2];
+				Gui.Find(form, "txtSearch").Text = "orchid";
+				Gui.Click(form, "btnSearch");
+				Gui.WaitFor(delegate { return Gui.Find(form, "btnMoreDesktop").Enabled; });
+				Gui.Click(form, "btnMoreDesktop");
+				Gui.WaitFor(delegate { return Gui.Find(form, "lblDesktopCount").Text == "12 results returned"; });
+				DataGrid grid = (DataGrid)Gui.Find(form, "grdDesktopResults");
+				rows = grid.BindingContext[grid.DataSource, grid.DataMember].Count;
+				BrowserTests.Raise(grid, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -1200));
+				Point snippet = new Point(grid.GetCellBounds(0, 2).X + 5, grid.Height / 2);
+				shownRow = grid.HitTest(snippet).Row;
+				BrowserTests.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, snippet.X, snippet.Y, 0));
+				firstColumn = grid.FirstVisibleColumn;
+				BrowserTests.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, grid.GetCellBounds(0, 0).X + 5, snippet.Y, 0));
+				expected = grid[shownRow, 0];
+				clicked = ((LinkLabelColumnStyle)grid.TableStyles[0].GridColumnStyles[0]).LinkLabel.Text;
+				form.Close();
+			});
+			Assert.Equal(9, rows);
+			Assert.True(shownRow > 0);
+			Assert.Equal(0, firstColumn);
+			Assert.Equal(expected, clicked);
 		}
 
 		[Fact]

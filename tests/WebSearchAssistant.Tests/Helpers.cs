@@ -25,6 +25,9 @@ namespace WebSearchAssistant.Tests
 			ArrayList seen = new ArrayList();
 			Thread thread = new Thread(delegate()
 			{
+				// Mono's WinForms synchronization context posts to the first window thread of the
+				// process, which an earlier test has ended: HTTP callbacks would wait on it for ever.
+				WindowsFormsSynchronizationContext.AutoInstall = false;
 				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 				timer.Interval = 250;
 				timer.Tick += delegate

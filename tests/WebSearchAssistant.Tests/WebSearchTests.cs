@@ -1,14 +1,18 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Drawing;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Windows.Forms;
+using GUIUtils;
+using Microsoft.Win32;
 using Xunit;
 
 namespace WebSearchAssistant.Tests
 {
 	/// <summary>
 	/// Web search, spelling suggestion, More, Save and Open, through Searcher as SearchForm joins
-	/// it, against the search service stand-in.
+	/// it, and the results grid in the program's window, against the search service stand-in.
 	/// </summary>
 	public class WebSearchTests : IDisposable
 	{
@@ -108,6 +112,52 @@ namespace WebSearchAssistant.Tests
 				Assert.Equal(searcher.GetResult(i).Snippet, opened.GetResult(i).Snippet);
 				Assert.Equal(SearchResultType.Web, opened.GetResult(i).Type);
 			}
+		}
+
+		[Fact]
+		public void TheGridTakesAClickOnAnyRowAndShowsANewSearchFromTheTopAfterAScroll()
+		{
+			int shownRow = -1, firstColumn = -1;
+			bool stale = true;
+			string[] urls = null;
+			string clicked = null, shown = null;
+			Registry.CurrentUser.DeleteSubKeyTree(SavedRegistry.Desktop, false);
+			Gui.Run(delegate { Application.Run(new SearchForm(SavedRegistry.Configure("key", 5), new string[0])); }, delegate(Form form)
+			{
+				form.WindowState = FormWindowState.Normal;
+				DataGrid grid = (DataGrid)Gui.Find(form, "grdResults");
+				LinkLabel link = ((LinkLabelColumnStyle)grid.TableStyles[0].GridColumnStyles[0]).LinkLabel;
+				Action<int, int> click = delegate(int x, int y)
+				{
+					BrowserTests.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+				};
+				Gui.Find(form, "txtSearch").Text = "open source";
+				Gui.Click(form, "btnSearch");
+				ProgramTests.WebResults(form);
+				Rectangle url = grid.GetCellBounds(0, 0);
+				int snippet = grid.GetCellBounds(0, 1).X + 5, middle = grid.Height / 2;
+				Gui.Click(form, "btnMoreWeb");
+				Gui.WaitFor(delegate { return ProgramTests.WebResults(form).Length == 10; });
+				urls = ProgramTests.WebResults(form);
+				BrowserTests.Raise(grid, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -1200));
+				shownRow = grid.HitTest(snippet, middle).Row;
+				click(snippet, middle);
+				firstColumn = grid.FirstVisibleColumn;
+				click(url.X + 5, middle);
+				clicked = link.Text;
+				Gui.Click(form, "btnSearch");
+				ProgramTests.WebResults(form);
+				stale = link.Visible;
+				click(url.X + 5, url.Y + 5);
+				Gui.WaitFor(delegate { return link.Visible; });
+				shown = link.Text;
+				form.Close();
+			});
+			Assert.True(shownRow > 0);
+			Assert.Equal(0, firstColumn);
+			Assert.EndsWith("\n" + urls[shownRow], clicked);
+			Assert.False(stale);
+			Assert.Equal("The Linux Kernel Archives\nhttp://www.kernel.example.org/", shown);
 		}
 
 		[Fact]
