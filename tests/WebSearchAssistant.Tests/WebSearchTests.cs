@@ -133,7 +133,7 @@ namespace WebSearchAssistant.Tests
 				};
 				Gui.Find(form, "txtSearch").Text = "open source";
 				Gui.Click(form, "btnSearch");
-				ProgramTests.WebResults(form);
+				Gui.WaitFor(delegate { return ProgramTests.WebResults(form).Length == 5; });
 				Rectangle url = grid.GetCellBounds(0, 0);
 				int snippet = grid.GetCellBounds(0, 1).X + 5, middle = grid.Height / 2;
 				Gui.Click(form, "btnMoreWeb");
@@ -146,7 +146,7 @@ namespace WebSearchAssistant.Tests
 				click(url.X + 5, middle);
 				clicked = link.Text;
 				Gui.Click(form, "btnSearch");
-				ProgramTests.WebResults(form);
+				Gui.WaitFor(delegate { return ProgramTests.WebResults(form).Length == 5; });
 				stale = link.Visible;
 				click(url.X + 5, url.Y + 5);
 				Gui.WaitFor(delegate { return link.Visible; });
