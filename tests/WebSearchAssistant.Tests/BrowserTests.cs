@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using GUIUtils;
@@ -38,11 +37,6 @@ namespace WebSearchAssistant.Tests
 			return File.ReadAllLines(log);
 		}
 
-		public static void Raise(Control control, string method, EventArgs e)
-		{
-			control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-		}
-
 		[Fact]
 		public void AResultsLinkOpensItsAddressInTheBrowser()
 		{
@@ -67,7 +61,7 @@ namespace WebSearchAssistant.Tests
 				LinkLabel link = ((LinkLabelColumnStyle)grid.TableStyles[0].GridColumnStyles[0]).LinkLabel;
 				Gui.WaitFor(delegate { return link.Visible; });
 				Assert.Equal("The Linux Kernel Archives\nhttp://www.kernel.example.org/", link.Text);
-				Raise(link, "OnClick", EventArgs.Empty);
+				Gui.Raise(link, "OnClick", EventArgs.Empty);
 				Opened(1);
 				form.Close();
 			});
@@ -83,10 +77,10 @@ namespace WebSearchAssistant.Tests
 				Gui.Find(form, "txtSearch").Text = "intitle:open +source";
 				Gui.Menu(form, "&Tools", "&Advanced Search");
 				ProgramTests.WebResults(form);
-				Raise(engine, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(engine.Links[0]));
+				Gui.Raise(engine, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(engine.Links[0]));
 				Opened(1);
 				Gui.Find(form, "txtSearch").Text = "";
-				Raise(engine, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(engine.Links[0]));
+				Gui.Raise(engine, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(engine.Links[0]));
 				Opened(2);
 			});
 			Assert.Equal(new string[] {

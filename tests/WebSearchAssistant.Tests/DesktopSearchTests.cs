@@ -102,12 +102,12 @@ namespace WebSearchAssistant.Tests
 				Gui.WaitFor(delegate { return Gui.Find(form, "lblDesktopCount").Text == "12 results returned"; });
 				DataGrid grid = (DataGrid)Gui.Find(form, "grdDesktopResults");
 				rows = grid.BindingContext[grid.DataSource, grid.DataMember].Count;
-				BrowserTests.Raise(grid, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -1200));
+				Gui.WheelDown(grid);
 				Point snippet = new Point(grid.GetCellBounds(0, 2).X + 5, grid.Height / 2);
 				shownRow = grid.HitTest(snippet).Row;
-				BrowserTests.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, snippet.X, snippet.Y, 0));
+				Gui.ClickAt(grid, snippet.X, snippet.Y);
 				firstColumn = grid.FirstVisibleColumn;
-				BrowserTests.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, grid.GetCellBounds(0, 0).X + 5, snippet.Y, 0));
+				Gui.ClickAt(grid, grid.GetCellBounds(0, 0).X + 5, snippet.Y);
 				expected = grid[shownRow, 0];
 				clicked = ((LinkLabelColumnStyle)grid.TableStyles[0].GridColumnStyles[0]).LinkLabel.Text;
 				form.Close();

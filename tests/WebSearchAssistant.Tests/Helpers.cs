@@ -102,6 +102,30 @@ namespace WebSearchAssistant.Tests
 		}
 
 		/// <summary>
+		/// Calls one of the control's protected On... methods, as the user's input does.
+		/// </summary>
+		public static void Raise(Control control, string method, EventArgs e)
+		{
+			control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+		}
+
+		/// <summary>
+		/// A left mouse button pressed at x, y in the control.
+		/// </summary>
+		public static void ClickAt(Control control, int x, int y)
+		{
+			Raise(control, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+		}
+
+		/// <summary>
+		/// Turns the mouse wheel down far enough to scroll the control to its bottom.
+		/// </summary>
+		public static void WheelDown(Control control)
+		{
+			Raise(control, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -1200));
+		}
+
+		/// <summary>
 		/// Clicks the menu item found by its texts, as in Menu(form, "&amp;File", "&amp;Exit").
 		/// </summary>
 		public static void Menu(Form form, string top, string item)

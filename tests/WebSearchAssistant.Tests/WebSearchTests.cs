@@ -127,10 +127,6 @@ namespace WebSearchAssistant.Tests
 				form.WindowState = FormWindowState.Normal;
 				DataGrid grid = (DataGrid)Gui.Find(form, "grdResults");
 				LinkLabel link = ((LinkLabelColumnStyle)grid.TableStyles[0].GridColumnStyles[0]).LinkLabel;
-				Action<int, int> click = delegate(int x, int y)
-				{
-					BrowserTests.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-				};
 				Gui.Find(form, "txtSearch").Text = "open source";
 				Gui.Click(form, "btnSearch");
 				Gui.WaitFor(delegate { return ProgramTests.WebResults(form).Length == 5; });
@@ -139,16 +135,16 @@ namespace WebSearchAssistant.Tests
 				Gui.Click(form, "btnMoreWeb");
 				Gui.WaitFor(delegate { return ProgramTests.WebResults(form).Length == 10; });
 				urls = ProgramTests.WebResults(form);
-				BrowserTests.Raise(grid, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -1200));
+				Gui.WheelDown(grid);
 				shownRow = grid.HitTest(snippet, middle).Row;
-				click(snippet, middle);
+				Gui.ClickAt(grid, snippet, middle);
 				firstColumn = grid.FirstVisibleColumn;
-				click(url.X + 5, middle);
+				Gui.ClickAt(grid, url.X + 5, middle);
 				clicked = link.Text;
 				Gui.Click(form, "btnSearch");
 				Gui.WaitFor(delegate { return ProgramTests.WebResults(form).Length == 5; });
 				stale = link.Visible;
-				click(url.X + 5, url.Y + 5);
+				Gui.ClickAt(grid, url.X + 5, url.Y + 5);
 				Gui.WaitFor(delegate { return link.Visible; });
 				shown = link.Text;
 				form.Close();
