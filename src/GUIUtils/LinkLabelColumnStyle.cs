@@ -68,6 +68,8 @@ namespace GUIUtils
                 string strLink = this.TextBox.Text.Substring(LinkStart);
                 columnLinkLabel.LinkArea = new LinkArea(LinkStart , strLink.Length);
             }
+            else
+                columnLinkLabel.LinkArea = new LinkArea(0, 0);
             // Hide the base TextBox.
             this.TextBox.Visible = false;
             // Copy the text into the LinkLabel.
