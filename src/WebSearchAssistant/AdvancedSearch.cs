@@ -783,14 +783,16 @@ namespace WebSearchAssistant {
                     this.lstRestricts.Items.Add(SearchRestrict.TopicNames[((SearchRestrict)this.Config.Restricts[i]).RestrictID]);
                 }
             }
-            if (this.Config.Languages.Count > 0) {
-                this.lstLanguage.SelectedIndex = 0;
+            if (this.Config.Restricts.Count > 0) {
+                this.lstRestricts.SelectedIndex = 0;
             }
-            lstLanguage_SelectedIndexChanged(null, null);
+            lstRestricts_SelectedIndexChanged(null, null);
 
             // Any shared modifier other than None means Apply To All was in use. Setting this box
-            // raises chkApplyToAll_CheckedChanged when the value changes.
+            // raises chkApplyToAll_CheckedChanged when the value changes, which shows All: the
+            // selection is shown again, now with the shared modifier.
             chkApplyToAll.Checked = (this.Config.Modifier == SearchTermModifer.None) ? false : true;
+            lstTerms_SelectedIndexChanged(null, null);
             EnableControls();
         }
 
@@ -801,7 +803,7 @@ namespace WebSearchAssistant {
         /// entry i in the other.
         /// </summary>
         private void btnTermAdd_Click(object sender, System.EventArgs e) {
-            if (!CheckAdd(lstTerms, txtTerm.Text)) {
+            if (!CheckAdd(lstTerms, txtTerm.Text.Trim())) {
                 return;
             }
             SearchTerm t = new SearchTerm();
@@ -1057,11 +1059,11 @@ namespace WebSearchAssistant {
         }
 
         /// <summary>
-        /// The entry is stored trimmed, while CheckAdd compared the untrimmed text. FileTypes is
-        /// added before the selection so that lstFileTypes_SelectedIndexChanged finds the entry.
+        /// The entry is checked and stored trimmed. FileTypes is added before the selection so
+        /// that lstFileTypes_SelectedIndexChanged finds the entry.
         /// </summary>
         private void btnFileTypeAdd_Click(object sender, System.EventArgs e) {
-            if (!CheckAdd(lstFileTypes, txtFileType.Text)) {
+            if (!CheckAdd(lstFileTypes, txtFileType.Text.Trim())) {
                 return;
             }
             SearchFileType f = new SearchFileType();

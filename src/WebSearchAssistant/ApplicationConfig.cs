@@ -61,7 +61,7 @@ namespace WebSearchAssistant
 				if(key!=null)
 				{
 					
-					m_sDesktopSearchURL=key.GetValue("search_url").ToString();
+					m_sDesktopSearchURL=key.GetValue("search_url","").ToString();
 					key.Close();
 				}
 				// Desktop search is enabled only when a non-empty search URL was read.
@@ -92,6 +92,7 @@ namespace WebSearchAssistant
 					catch(Exception e)
 					{
 						System.Diagnostics.Trace.Write(e.Message );
+						key.Close();
 						return(Modify());
 					}
 				}
@@ -112,19 +113,19 @@ namespace WebSearchAssistant
         {
             try
             {
-                ApplicationConfigForm frm;
-                frm = new ApplicationConfigForm(this);
-                
-                if(frm.ShowDialog()==DialogResult.Cancel)
-                    return(false);
+                using(ApplicationConfigForm frm = new ApplicationConfigForm(this))
+                {
+                    if(frm.ShowDialog()==DialogResult.Cancel)
+                        return(false);
 
-                m_iMaxResultsCount=Convert.ToInt32(frm.txtMaxResults.Text);
-                m_sGoogleKey=frm.txtKey.Text;
+                    m_iMaxResultsCount=Convert.ToInt32(frm.txtMaxResults.Text);
+                    m_sGoogleKey=frm.txtKey.Text;
                 
-                m_bEnableWeb=true;
+                    m_bEnableWeb=true;
                 
-                SaveToReg();
-                return(true);
+                    SaveToReg();
+                    return(true);
+                }
             }
             catch (Exception E)
             {
@@ -142,7 +143,7 @@ namespace WebSearchAssistant
             key.SetValue(@"GoogleKey",m_sGoogleKey);
             // Stored as an int so that the (int) cast in Load reads it back.
             key.SetValue(@"MaxResultsCount",m_iMaxResultsCount);
-
+            key.Close();
         }
 
         public int MaxResultsCount

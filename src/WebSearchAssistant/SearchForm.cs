@@ -111,6 +111,7 @@ namespace WebSearchAssistant
             {
                 FileStream fileop=new FileStream(args[0], FileMode.Open, FileAccess.Read);
                 BinaryFormatter formater=new BinaryFormatter();
+                formater.Binder=new SearchFileBinder();
                 try
                 {
                     searchObj=(Searcher)formater.Deserialize(fileop);
@@ -774,6 +775,7 @@ namespace WebSearchAssistant
                 menuItemNew_Click(null, null);
                 FileStream fileop=new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read);
                 BinaryFormatter formater=new BinaryFormatter();
+                formater.Binder=new SearchFileBinder();
                 try
                 {
                     searchObj=(Searcher)formater.Deserialize(fileop);
@@ -1331,10 +1333,14 @@ namespace WebSearchAssistant
             {
                 strURL="http://www.google.com/search?q=";
                 string strEncode=Config.Query;
+                strEncode=strEncode.Replace("%","%"+((int)'%').ToString("X"));
                 strEncode=strEncode.Replace("\\","%"+((int)'\\').ToString("X"));
                 strEncode=strEncode.Replace("/","%"+((int)'/').ToString("X"));
                 strEncode=strEncode.Replace(":","%"+((int)':').ToString("X"));
                 strEncode=strEncode.Replace("+","%"+((int)'+').ToString("X"));
+                strEncode=strEncode.Replace("&","%"+((int)'&').ToString("X"));
+                strEncode=strEncode.Replace("#","%"+((int)'#').ToString("X"));
+                strEncode=strEncode.Replace("?","%"+((int)'?').ToString("X"));
                 strEncode=strEncode.Replace(' ','+');
                 strURL+=strEncode;
                 strEncode=Config.Language;

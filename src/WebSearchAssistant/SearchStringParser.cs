@@ -23,8 +23,8 @@ namespace WebSearchAssistant
 		public void Reset()
 		{
 			// The trailing space guarantees the last word is followed by a space, so IndexOf(" ")
-			// finds its end.
-			m_sCurrent = m_sToParse + " ";
+			// finds its end; leading spaces go, so that the first token is not empty.
+			m_sCurrent = m_sToParse.TrimStart() + " ";
 		}
 
 		protected string GetSimpleToken()

@@ -232,6 +232,7 @@ namespace WebSearchAssistant
 			{
 				MessageBox.Show("Invalid File Format");
 				Debugger.Log(0,"",e.Message);
+				throw;
 			}
 		}
 
@@ -517,6 +518,7 @@ namespace WebSearchAssistant
 				}
 				es+=e.Message;
 				SearcherMessageArgs args = new SearcherMessageArgs(es,SearchType.Web);
+				((Searcher)ar.AsyncState).Error(ar.AsyncState,args );
 			}
 		}
 
@@ -538,15 +540,18 @@ namespace WebSearchAssistant
 				doc.XmlResolver = null;
 				doc.PreserveWhitespace= false;
 				string sText="";
-				Encoding ed = Encoding.UTF8;
+				// A character may span two reads: the decoder keeps its first bytes for the next.
+				Decoder ed = Encoding.UTF8.GetDecoder();
 				byte[] buf = new byte[100];
+				char[] chars = new char[Encoding.UTF8.GetMaxCharCount(100)];
 				int numBytes = 0;
 				do
 				{
 					if(numBytes>0)
-						sText+=ed.GetString(buf,0,numBytes);
+						sText+=new string(chars,0,ed.GetChars(buf,0,numBytes,chars,0));
 					numBytes = s.Read(buf,0,100);
 				}while(numBytes>0 );
+				resp.Close();
 				for(char c = '\0';c<=29;c++)
 					sText=sText.Replace(c,' ');
 
@@ -688,16 +693,22 @@ namespace WebSearchAssistant
 					cSubKey = cRegKeyClassName.CreateSubKey("shell");
 					cSubKeyInside = cSubKey.CreateSubKey("open");
 					cSubKeyInsideInside = cSubKeyInside.CreateSubKey("command");
-					cSubKeyInsideInside.SetValue("",ie.Location+" %1");
+					cSubKeyInsideInside.SetValue("","\""+ie.Location+"\" \"%1\"");
+					cSubKeyInsideInside.Close();
+					cSubKeyInside.Close();
+					cSubKey.Close();
 
 					cSubKey = cRegKeyClassName.CreateSubKey("DefaultIcon");
 					cSubKey.SetValue("",ie.Location);
+					cSubKey.Close();
+					cRegKeyClassName.Close();
 
 					
 					regPathClassName = ".wsa";
 					regPathClassValue = "WebSearchAssistant.WSA";
 					cRegKeyClassName = Registry.ClassesRoot.CreateSubKey (regPathClassName);
 					cRegKeyClassName.SetValue ("",regPathClassValue);
+					cRegKeyClassName.Close();
 				}
 				else
 					cRegKeyClassName.Close();

@@ -28,6 +28,7 @@ namespace WebSearchAssistant.Tests
 			File.WriteAllText(Path.Combine(folder, "c-club.chat"), "tom: bring an orchid");
 			File.WriteAllText(Path.Combine(folder, "d-page.html"), "<p>The orchid family</p>");
 			File.WriteAllText(Path.Combine(folder, "e-list.txt"), "bread and milk");
+			File.WriteAllText(Path.Combine(folder, "e-prices.txt"), "prices " + new string('\u20ac', 70));
 			for (int i = 1; i <= 8; i++)
 				File.WriteAllText(Path.Combine(folder, "f" + i + ".txt"), "orchid number " + i);
 			engine = new StandIn("DesktopSearch.exe", "18091 \"" + folder + "\"");
@@ -81,6 +82,10 @@ namespace WebSearchAssistant.Tests
 			Assert.Equal(SearchResultType.WebCache, page.Type);
 			Assert.Equal(Path.Combine(folder, "d-page.html"), page.URL);
 			Assert.Equal("f8.txt", ((SearchResult)searcher.DesktopSearchResults[11]).Title);
+
+			// The answer is read a hundred bytes at a time: characters that span two reads arrive whole.
+			Search(searcher, "prices", 0);
+			Assert.Equal("prices " + new string('\u20ac', 70), ((SearchResult)searcher.DesktopSearchResults[0]).Snippet);
 		}
 
 		[Fact]

@@ -68,7 +68,7 @@ namespace WebSearchAssistant.Tests
 			Assert.True(asked);
 			Assert.Equal("None of the services are installed, terminating application", message);
 			Assert.Equal("WebSearchAssistant.WSA", Registry.ClassesRoot.OpenSubKey(".wsa").GetValue(""));
-			Assert.Equal(typeof(SearchForm).Assembly.Location + " %1",
+			Assert.Equal("\"" + typeof(SearchForm).Assembly.Location + "\" \"%1\"",
 				Registry.ClassesRoot.OpenSubKey(@"WebSearchAssistant.WSA\shell\open\command").GetValue(""));
 			Assert.Null(Registry.CurrentUser.OpenSubKey(SavedRegistry.Settings));
 		}
@@ -96,6 +96,18 @@ namespace WebSearchAssistant.Tests
 			Assert.True(cfg.Load());
 			Assert.Equal("a key", cfg.GoogleKey);
 			Assert.Equal(33, cfg.MaxResultsCount);
+			Assert.True(cfg.WebSearchEnabled);
+			Assert.False(cfg.DesktopSearchEnabled);
+
+			// A desktop search key without its address leaves desktop search off, not the start.
+			Registry.CurrentUser.CreateSubKey(SavedRegistry.Desktop).SetValue("other", "x");
+			string message = null;
+			Gui.Run(delegate { Assert.True(cfg.Load()); }, delegate(Form form)
+			{
+				message = Gui.MessageText(form);
+				form.Close();
+			});
+			Assert.Null(message);
 			Assert.True(cfg.WebSearchEnabled);
 			Assert.False(cfg.DesktopSearchEnabled);
 
@@ -225,6 +237,26 @@ namespace WebSearchAssistant.Tests
 				Assert.Equal(query, afterCancel);
 				Assert.Equal(found, foundAfterCancel);
 			}
+		}
+
+		[Fact]
+		public void AdvancedSearchShowsTheSharedScopeOfTheQueryItOpensWith()
+		{
+			AdvancedSearch dialog = null;
+			bool titleShown = false;
+			Gui.Run(delegate
+			{
+				dialog = new AdvancedSearch();
+				dialog.Config.Query = "allintitle: cat dog";
+				dialog.ShowDialog();
+			}, delegate(Form form)
+			{
+				titleShown = ((CheckBox)Gui.Find(form, "chkApplyToAll")).Checked && ((RadioButton)Gui.Find(form, "rdbTitle")).Checked;
+				Gui.Click(form, "btnOK");
+			});
+			dialog.Config.RefreshQuery();
+			Assert.True(titleShown);
+			Assert.Equal("allintitle: cat dog", dialog.Config.Query);
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Drawing;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using GUIUtils;
@@ -112,6 +113,21 @@ namespace WebSearchAssistant.Tests
 				Assert.Equal(searcher.GetResult(i).Snippet, opened.GetResult(i).Snippet);
 				Assert.Equal(SearchResultType.Web, opened.GetResult(i).Type);
 			}
+
+			// A file that holds anything but a saved search builds none of it.
+			string path = Path.GetTempFileName();
+			using (FileStream other = new FileStream(path, FileMode.Create))
+				new BinaryFormatter().Serialize(other, new NotASearch());
+			string message = null;
+			Gui.Run(delegate { Application.Run(new SearchForm(Searcher.ConfigObj, new string[] { path })); }, delegate(Form form)
+			{
+				if (!(form is SearchForm))
+					message = Gui.MessageText(form);
+				form.Close();
+			});
+			File.Delete(path);
+			Assert.Equal("File Load Failed", message);
+			Assert.False(NotASearch.Built);
 		}
 
 		[Fact]
@@ -159,14 +175,41 @@ namespace WebSearchAssistant.Tests
 		[Fact]
 		public void AFaultNoResultsAndANetworkErrorEndInTheErrorEvent()
 		{
+			// The search and the spelling suggestion each report their own failure.
 			Search(NewSearcher("", 5), Query("open source"), 0);
-			Search(NewSearcher("key", 5), Query("nothing matches"), 0);
+			Gui.WaitFor(delegate { return errors.Count == 2; });
 			service.Dispose();
 			Search(NewSearcher("key", 5), Query("open source"), 0);
-			Assert.Equal(3, errors.Count);
+			Gui.WaitFor(delegate { return errors.Count == 4; });
+			service = StandIn.SearchService();
+			Search(NewSearcher("key", 5), Query("nothing matches"), 0);
 			Assert.Equal("Invalid authorization key", errors[0]);
-			Assert.Equal("No Results available", errors[1]);
+			Assert.Equal("Invalid authorization key", errors[1]);
 			Assert.StartsWith("Network Error:", (string)errors[2]);
+			Assert.StartsWith("Network Error:", (string)errors[3]);
+			Assert.Equal("No Results available", errors[4]);
+		}
+	}
+
+	/// <summary>
+	/// Something other than a saved search, that tells when a file has built it.
+	/// </summary>
+	[Serializable]
+	public class NotASearch : ISerializable
+	{
+		public static bool Built;
+
+		public NotASearch()
+		{
+		}
+
+		protected NotASearch(SerializationInfo info, StreamingContext context)
+		{
+			Built = true;
+		}
+
+		public void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
 		}
 	}
 }
