@@ -30,8 +30,8 @@ namespace WebSearchAssistant
         private MethodInvoker AddDesktopRowMethod;
         private MethodInvoker SuggestQueryMethod;
         private MenuItem menuItemSetKey;
-        private MenuItem menuItem4;
-        private MenuItem menuItem5;
+        private MenuItem menuItemSep1;
+        private MenuItem menuItemSep2;
         private MenuItem menuItemNew;
         private MenuItem menuItemOpen;
         private MenuItem menuItemSave;
@@ -39,7 +39,7 @@ namespace WebSearchAssistant
         private SaveFileDialog saveFileDialog;
         private SearchResultsSet Results = new SearchResultsSet();
         private LinkLabel lnkSuggest;
-        private MenuItem menuItem1;
+        private MenuItem menuItemTools;
         private MenuItem menuItemAdvancedSearch;
         private DataGrid grdResults;
         private MenuItem menuItemExit;
@@ -163,11 +163,11 @@ namespace WebSearchAssistant
             this.menuItemNew = new System.Windows.Forms.MenuItem();
             this.menuItemOpen = new System.Windows.Forms.MenuItem();
             this.menuItemSave = new System.Windows.Forms.MenuItem();
-            this.menuItem4 = new System.Windows.Forms.MenuItem();
+            this.menuItemSep1 = new System.Windows.Forms.MenuItem();
             this.menuItemSetKey = new System.Windows.Forms.MenuItem();
-            this.menuItem5 = new System.Windows.Forms.MenuItem();
+            this.menuItemSep2 = new System.Windows.Forms.MenuItem();
             this.menuItemExit = new System.Windows.Forms.MenuItem();
-            this.menuItem1 = new System.Windows.Forms.MenuItem();
+            this.menuItemTools = new System.Windows.Forms.MenuItem();
             this.menuItemAdvancedSearch = new System.Windows.Forms.MenuItem();
             this.menuItemHelp = new System.Windows.Forms.MenuItem();
             this.menuItemAbout = new System.Windows.Forms.MenuItem();
@@ -216,7 +216,7 @@ namespace WebSearchAssistant
             // 
             this.mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
                                                                                      this.menuItemFile,
-                                                                                     this.menuItem1,
+                                                                                     this.menuItemTools,
                                                                                      this.menuItemHelp});
             // 
             // menuItemFile
@@ -226,9 +226,9 @@ namespace WebSearchAssistant
                                                                                          this.menuItemNew,
                                                                                          this.menuItemOpen,
                                                                                          this.menuItemSave,
-                                                                                         this.menuItem4,
+                                                                                         this.menuItemSep1,
                                                                                          this.menuItemSetKey,
-                                                                                         this.menuItem5,
+                                                                                         this.menuItemSep2,
                                                                                          this.menuItemExit});
             this.menuItemFile.Text = "&File";
             // 
@@ -253,10 +253,10 @@ namespace WebSearchAssistant
             this.menuItemSave.Text = "&Save";
             this.menuItemSave.Click += new System.EventHandler(this.menuItemSave_Click);
             // 
-            // menuItem4
+            // menuItemSep1
             // 
-            this.menuItem4.Index = 3;
-            this.menuItem4.Text = "-";
+            this.menuItemSep1.Index = 3;
+            this.menuItemSep1.Text = "-";
             // 
             // menuItemSetKey
             // 
@@ -264,24 +264,24 @@ namespace WebSearchAssistant
             this.menuItemSetKey.Text = "&Configuration";
             this.menuItemSetKey.Click += new System.EventHandler(this.menuItemSetKey_Click);
             // 
-            // menuItem5
+            // menuItemSep2
             // 
-            this.menuItem5.Index = 5;
-            this.menuItem5.Text = "-";
+            this.menuItemSep2.Index = 5;
+            this.menuItemSep2.Text = "-";
             // 
             // menuItemExit
             // 
             this.menuItemExit.Index = 6;
             this.menuItemExit.Shortcut = System.Windows.Forms.Shortcut.AltF4;
             this.menuItemExit.Text = "&Exit";
-            this.menuItemExit.Click += new System.EventHandler(this.menuItem6_Click);
+            this.menuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
             // 
-            // menuItem1
+            // menuItemTools
             // 
-            this.menuItem1.Index = 1;
-            this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+            this.menuItemTools.Index = 1;
+            this.menuItemTools.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
                                                                                       this.menuItemAdvancedSearch});
-            this.menuItem1.Text = "&Tools";
+            this.menuItemTools.Text = "&Tools";
             // 
             // menuItemAdvancedSearch
             // 
@@ -918,7 +918,7 @@ namespace WebSearchAssistant
 		}
 		#endregion
 
-        private void menuItem6_Click(object sender, System.EventArgs e)
+        private void menuItemExit_Click(object sender, System.EventArgs e)
         {
             Close();
         }
