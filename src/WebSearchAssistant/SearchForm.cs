@@ -968,43 +968,43 @@ namespace WebSearchAssistant
             
             #region URL Column
 
-            LinkLabelColumnStyle TextCol = new LinkLabelColumnStyle();
-            TextCol.MappingName = "URL";
-            TextCol.HeaderText = "URL";
-            TextCol.Width = 200;
-            TextCol.TextBox.Width = TextCol.Width;
-            TextCol.ReadOnly = false;
-            TextCol.LinkLabel.Click += new EventHandler(LinkLabel_Click);
-            ts1.GridColumnStyles.Add(TextCol);   
+            LinkLabelColumnStyle URLCol = new LinkLabelColumnStyle();
+            URLCol.MappingName = "URL";
+            URLCol.HeaderText = "URL";
+            URLCol.Width = 200;
+            URLCol.TextBox.Width = URLCol.Width;
+            URLCol.ReadOnly = false;
+            URLCol.LinkLabel.Click += new EventHandler(LinkLabel_Click);
+            ts1.GridColumnStyles.Add(URLCol);   
 
             #endregion
 
             #region Type Column
 
-            DataGridTextBoxColumn TextCol3 = new DataGridTextBoxColumn();
-            TextCol3.MappingName = "Type";
-            TextCol3.HeaderText = "Type";
-            TextCol3.ReadOnly =true;
-            TextCol3.TextBox.BackColor=Color.White;
-            TextCol3.Width = 50;
-            TextCol3.TextBox.Width = TextCol3.Width;
-            TextCol3.TextBox.WordWrap=true;
-            ts1.GridColumnStyles.Add(TextCol3);
+            DataGridTextBoxColumn TypeCol = new DataGridTextBoxColumn();
+            TypeCol.MappingName = "Type";
+            TypeCol.HeaderText = "Type";
+            TypeCol.ReadOnly =true;
+            TypeCol.TextBox.BackColor=Color.White;
+            TypeCol.Width = 50;
+            TypeCol.TextBox.Width = TypeCol.Width;
+            TypeCol.TextBox.WordWrap=true;
+            ts1.GridColumnStyles.Add(TypeCol);
 
             #endregion
 
             #region Snippet
 
-            DataGridTextBoxColumn TextCol2 = new DataGridTextBoxColumn();
-            TextCol2.MappingName = "Snippet";
-            TextCol2.HeaderText = "Snippet";
-            TextCol2.ReadOnly =true;
-            TextCol2.TextBox.BackColor=Color.White;
-            TextCol2.Width = grdDesktopResults.Width-300;
-            TextCol2.TextBox.Width = TextCol2.Width;
-            TextCol2.TextBox.WordWrap=true;
-            TextCol2.TextBox.Multiline=true;
-            ts1.GridColumnStyles.Add(TextCol2);
+            DataGridTextBoxColumn SnippetCol = new DataGridTextBoxColumn();
+            SnippetCol.MappingName = "Snippet";
+            SnippetCol.HeaderText = "Snippet";
+            SnippetCol.ReadOnly =true;
+            SnippetCol.TextBox.BackColor=Color.White;
+            SnippetCol.Width = grdDesktopResults.Width-300;
+            SnippetCol.TextBox.Width = SnippetCol.Width;
+            SnippetCol.TextBox.WordWrap=true;
+            SnippetCol.TextBox.Multiline=true;
+            ts1.GridColumnStyles.Add(SnippetCol);
 
             #endregion
 
@@ -1024,29 +1024,29 @@ namespace WebSearchAssistant
 
             #region URL Column
 
-            LinkLabelColumnStyle TextCol = new LinkLabelColumnStyle();
-            TextCol.MappingName = "URL";
-            TextCol.HeaderText = "URL";
-            TextCol.Width = 200;
-            TextCol.TextBox.Width = TextCol.Width;
-            TextCol.ReadOnly = false;
-            TextCol.LinkLabel.Click += new EventHandler(LinkLabel_Click);
-            ts1.GridColumnStyles.Add(TextCol);   
+            LinkLabelColumnStyle URLCol = new LinkLabelColumnStyle();
+            URLCol.MappingName = "URL";
+            URLCol.HeaderText = "URL";
+            URLCol.Width = 200;
+            URLCol.TextBox.Width = URLCol.Width;
+            URLCol.ReadOnly = false;
+            URLCol.LinkLabel.Click += new EventHandler(LinkLabel_Click);
+            ts1.GridColumnStyles.Add(URLCol);   
 
             #endregion
 
             #region Snippet
 
-            DataGridTextBoxColumn TextCol2 = new DataGridTextBoxColumn();
-            TextCol2.MappingName = "Snippet";
-            TextCol2.HeaderText = "Snippet";
-            TextCol2.ReadOnly =true;
-            TextCol2.TextBox.BackColor=Color.White;
-            TextCol2.Width = grdResults.Width-200;
-            TextCol2.TextBox.Width = TextCol2.Width;
-            TextCol2.TextBox.WordWrap=true;
-            TextCol2.TextBox.Multiline=true;
-            ts1.GridColumnStyles.Add(TextCol2);
+            DataGridTextBoxColumn SnippetCol = new DataGridTextBoxColumn();
+            SnippetCol.MappingName = "Snippet";
+            SnippetCol.HeaderText = "Snippet";
+            SnippetCol.ReadOnly =true;
+            SnippetCol.TextBox.BackColor=Color.White;
+            SnippetCol.Width = grdResults.Width-URLCol.Width;
+            SnippetCol.TextBox.Width = SnippetCol.Width;
+            SnippetCol.TextBox.WordWrap=true;
+            SnippetCol.TextBox.Multiline=true;
+            ts1.GridColumnStyles.Add(SnippetCol);
 
             #endregion
 
