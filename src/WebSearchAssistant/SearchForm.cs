@@ -1132,41 +1132,41 @@ namespace WebSearchAssistant
             string member=grdDesktopResults.DataMember;
             if(RowCount==0)
                 grdDesktopResults.SetDataBinding(null,"");
-            string[] s1=new string[ColumnsNum+1];
+            string[] cells=new string[ColumnsNum+1];
             for(int i=RowCount;i<searchObj.DesktopSearchResults.Count;i++)
             {
                 SearchResult SearchResultObj=(SearchResult)searchObj.DesktopSearchResults[i];
                 if(SearchResultObj.Title.Length>0)
-                    s1[0]=SearchResultObj.Title+"\n"+SearchResultObj.URL;
+                    cells[0]=SearchResultObj.Title+"\n"+SearchResultObj.URL;
                 else
-                    s1[0]="\n"+SearchResultObj.URL;
+                    cells[0]="\n"+SearchResultObj.URL;
 
-                s1[1]= SearchResultObj.Snippet;
+                cells[1]= SearchResultObj.Snippet;
                 switch(SearchResultObj.Type)
                 {
                     case SearchResultType.Web:
-                        s1[2]= "";
+                        cells[2]= "";
                         WebRowNum++;
                         break;
                     case SearchResultType.WebCache:
-                        s1[2]= "Web";
+                        cells[2]= "Web";
                         WebRowNum++;
                         break;
                     case SearchResultType.File:
-                        s1[2]="File";
+                        cells[2]="File";
                         FileRowNum++;
                         break;
                     case SearchResultType.Email:
-                        s1[2]="Email";
+                        cells[2]="Email";
                         EmailRowNum++;
                         break;
                     case SearchResultType.Chat:
-                        s1[2]="Chat";
+                        cells[2]="Chat";
                         ChatRowNum++;
                         break;
                 }
 
-                Results.Tables[1].Rows.Add(s1);
+                Results.Tables[1].Rows.Add(cells);
                 
             }
             if(RowCount==0)
@@ -1186,17 +1186,17 @@ namespace WebSearchAssistant
             // As in AddDesktopRows.
             if(RowCount==0)
                 grdResults.SetDataBinding(null,"");
-            string[] s1=new string[ColumnsNum];
+            string[] cells=new string[ColumnsNum];
             for(int i=RowCount;i<searchObj.SearchResults.Count;i++)
             {
                SearchResult SearchResultObj=(SearchResult)searchObj.SearchResults[i];
                 if(SearchResultObj.Title.Length>0)
-                    s1[0]=SearchResultObj.Title+"\n"+SearchResultObj.URL;
+                    cells[0]=SearchResultObj.Title+"\n"+SearchResultObj.URL;
                 else
-                    s1[0]="\n"+SearchResultObj.URL;
+                    cells[0]="\n"+SearchResultObj.URL;
 
-                s1[1]= SearchResultObj.Snippet;
-                Results.Tables[0].Rows.Add(s1);
+                cells[1]= SearchResultObj.Snippet;
+                Results.Tables[0].Rows.Add(cells);
                 
             }
             if(RowCount==0)
