@@ -534,7 +534,7 @@ namespace WebSearchAssistant {
             this.chkRestrictExclude.Size = new System.Drawing.Size(56, 24);
             this.chkRestrictExclude.TabIndex = 9;
             this.chkRestrictExclude.Text = "Exclude";
-            this.chkRestrictExclude.CheckedChanged += new System.EventHandler(this.chkFileExcludeRestrict_CheckedChanged);
+            this.chkRestrictExclude.CheckedChanged += new System.EventHandler(this.chkRestrictExclude_CheckedChanged);
             // 
             // chkORRestrict
             // 
@@ -1208,10 +1208,9 @@ namespace WebSearchAssistant {
         }
 
         /// <summary>
-        /// This handler is wired to chkRestrictExclude. It sets Exclude on the selected country or
-        /// topic restrict.
+        /// Sets Exclude on the selected country or topic restrict.
         /// </summary>
-        private void chkFileExcludeRestrict_CheckedChanged(object sender, System.EventArgs e) {
+        private void chkRestrictExclude_CheckedChanged(object sender, System.EventArgs e) {
             int i = lstRestricts.SelectedIndex;
             if (i >= 0) {
                 ((SearchRestrict)Config.Restricts[i]).Exclude = chkRestrictExclude.Checked;
