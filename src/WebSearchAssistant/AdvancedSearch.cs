@@ -791,7 +791,7 @@ namespace WebSearchAssistant {
             // Any shared modifier other than None means Apply To All was in use. Setting this box
             // raises chkApplyToAll_CheckedChanged when the value changes, which shows All: the
             // selection is shown again, now with the shared modifier.
-            chkApplyToAll.Checked = (this.Config.Modifier == SearchTermModifer.None) ? false : true;
+            chkApplyToAll.Checked = this.Config.Modifier != SearchTermModifer.None;
             lstTerms_SelectedIndexChanged(null, null);
             EnableControls();
         }
