@@ -55,7 +55,7 @@ namespace WebSearchAssistant
         /// <summary>
         /// The number of new items retrived on the last search + 1
         /// </summary>
-		public int m_iInc 
+		public int Increment
 		{
 			get
 			{
@@ -66,7 +66,7 @@ namespace WebSearchAssistant
         /// <summary>
         /// Total number of results retrieved so far
         /// </summary>
-		public int m_iCount
+		public int Count
 		{
 			get
 			{
