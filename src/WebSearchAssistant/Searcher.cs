@@ -541,14 +541,14 @@ namespace WebSearchAssistant
 				doc.PreserveWhitespace= false;
 				string sText="";
 				// A character may span two reads: the decoder keeps its first bytes for the next.
-				Decoder ed = Encoding.UTF8.GetDecoder();
+				Decoder decoder = Encoding.UTF8.GetDecoder();
 				byte[] buf = new byte[100];
 				char[] chars = new char[Encoding.UTF8.GetMaxCharCount(100)];
 				int numBytes = 0;
 				do
 				{
 					if(numBytes>0)
-						sText+=new string(chars,0,ed.GetChars(buf,0,numBytes,chars,0));
+						sText+=new string(chars,0,decoder.GetChars(buf,0,numBytes,chars,0));
 					numBytes = s.Read(buf,0,100);
 				}while(numBytes>0 );
 				resp.Close();
@@ -566,7 +566,7 @@ namespace WebSearchAssistant
 					SearcherMessageArgs args = new SearcherMessageArgs("No results available",SearchType.Desktop);
 					searcherObj.Error(searcherObj,args );
 				}
-				int cc=0;
+				int received=0;
 				while(rsNode!=null)
 				{
 					string sTitle="",sUrl="",sSnippet="",sCacheUrl="";
@@ -595,7 +595,7 @@ namespace WebSearchAssistant
 						}
 
 					}
-					cc++;
+					received++;
 					SearchResult r=null;
 					if(rsType == SearchResultType.Email || rsType==SearchResultType.Chat)
 						r = new SearchResult(sTitle,sCacheUrl,sSnippet,rsType);
@@ -605,7 +605,7 @@ namespace WebSearchAssistant
 					searcherObj.DesktopResults.Add(r);
 					searcherObj.m_iDesktopInc ++;
 				}
-                if (cc == 0)
+                if (received == 0)
                     searcherObj.m_iDesktopExpectedCount = searcherObj.DesktopResults.Count;
 
 				searcherObj.AsyncDesktopSearchHelper();
@@ -642,12 +642,12 @@ namespace WebSearchAssistant
 
                 if (DesktopProgress != null)
 				{
-					int cli = Searcher.ConfigObj.MaxResultsCount+m_iDesktopStartAt;
-					if(cli > m_iDesktopExpectedCount)
-						cli = m_iDesktopExpectedCount;
-					if(cli == 0)
-						cli= 1;
-					int prg = (DesktopResults.Count*100)/cli ;
+					int goal = Searcher.ConfigObj.MaxResultsCount+m_iDesktopStartAt;
+					if(goal > m_iDesktopExpectedCount)
+						goal = m_iDesktopExpectedCount;
+					if(goal == 0)
+						goal= 1;
+					int prg = (DesktopResults.Count*100)/goal ;
 					// The engine answers ten at a time, which can pass the results count.
 					if(prg > 100)
 						prg = 100;
@@ -674,7 +674,7 @@ namespace WebSearchAssistant
 		{
 			try
 			{
-				Assembly ie = Assembly.GetExecutingAssembly();
+				Assembly assembly = Assembly.GetExecutingAssembly();
 				string regPathClassName = "WebSearchAssistant.WSA";
 				string regPathClassValue = "WebSearchAssistant";
 
@@ -693,13 +693,13 @@ namespace WebSearchAssistant
 					cSubKey = cRegKeyClassName.CreateSubKey("shell");
 					cSubKeyInside = cSubKey.CreateSubKey("open");
 					cSubKeyInsideInside = cSubKeyInside.CreateSubKey("command");
-					cSubKeyInsideInside.SetValue("","\""+ie.Location+"\" \"%1\"");
+					cSubKeyInsideInside.SetValue("","\""+assembly.Location+"\" \"%1\"");
 					cSubKeyInsideInside.Close();
 					cSubKeyInside.Close();
 					cSubKey.Close();
 
 					cSubKey = cRegKeyClassName.CreateSubKey("DefaultIcon");
-					cSubKey.SetValue("",ie.Location);
+					cSubKey.SetValue("",assembly.Location);
 					cSubKey.Close();
 					cRegKeyClassName.Close();
 
