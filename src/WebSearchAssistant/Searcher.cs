@@ -543,13 +543,13 @@ namespace WebSearchAssistant
 				// A character may span two reads: the decoder keeps its first bytes for the next.
 				Decoder decoder = Encoding.UTF8.GetDecoder();
 				byte[] buf = new byte[100];
-				char[] chars = new char[Encoding.UTF8.GetMaxCharCount(100)];
+				char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buf.Length)];
 				int numBytes = 0;
 				do
 				{
 					if(numBytes>0)
 						sText+=new string(chars,0,decoder.GetChars(buf,0,numBytes,chars,0));
-					numBytes = s.Read(buf,0,100);
+					numBytes = s.Read(buf,0,buf.Length);
 				}while(numBytes>0 );
 				resp.Close();
 				for(char c = '\0';c<=29;c++)
