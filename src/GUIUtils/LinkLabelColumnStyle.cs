@@ -57,7 +57,6 @@ namespace GUIUtils
             base.Edit(source, rowNum, bounds, readOnly, instantText, cellIsVisible);
             // Dock the LinkLabel to the base TextBox control.
             columnLinkLabel.Parent = this.TextBox.Parent;
-            int rowHeight = ((DataGrid)this.TextBox.Parent).PreferredRowHeight;
             columnLinkLabel.Location = TextBox.Location;
             columnLinkLabel.Size = new Size(TextBox.Width, TextBox.Height);
             
