@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using System.Security.Cryptography;
-using System.IO;
 
 namespace WebSearchAssistant {
     public class AdvancedSearch : System.Windows.Forms.Form {

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Windows.Forms;
-using Google;
 
 namespace WebSearchAssistant
 {

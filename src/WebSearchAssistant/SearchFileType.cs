@@ -1,5 +1,3 @@
-using GUIUtils;
-
 namespace WebSearchAssistant
 {
 	public class SearchFileType

@@ -1,5 +1,4 @@
 using System;
-using GUIUtils;
 
 namespace WebSearchAssistant
 {
